@@ -54,7 +54,8 @@ namespace UnityEngine
 
         public Transform transform => (Transform)components[0];
 
-        internal static List<GameObject> Live() => all.Where(g => g.activeSelf && !g.destroyed).ToList();
+        // Destroyed objects stay until the end of the frame, as in Unity.
+        internal static List<GameObject> Live() => all.Where(g => g.activeSelf).ToList();
 
         public static GameObject Find(string name) => Live().FirstOrDefault(g => g.name == name);
 
@@ -147,7 +148,7 @@ namespace UnityEngine
         static void Send(string message)
         {
             foreach (var behaviour in Behaviours())
-                if (behaviour.started && behaviour.gameObject.activeSelf && !behaviour.gameObject.destroyed)
+                if (behaviour.started && behaviour.gameObject.activeSelf)
                     behaviour.Send(message);
         }
     }
