@@ -87,15 +87,16 @@ public class SpawnScript : MonoBehaviour
 
             if (rareBlockChance == diceRoll)
             {
-                // Only one flag is set here; the other is cleared only by a later non-matching
-                // roll, so both can end up true.
+                // One flag is set and the other cleared, so a block is never both.
                 if(Random.Range(0, 2) == 1)
                 {
                     isIce = true;
+                    isStone = false;
                 }
                 else
                 {
                     isStone = true;
+                    isIce = false;
                 }
                     
             }

@@ -7,8 +7,8 @@ using Xunit;
 /// <summary>The jobs, played through SampleScene as example/ builds it and the stand-in's frame loop.</summary>
 public class JobTests
 {
-    // Seeds whose first block is of type 0, 1 or 3; seed 14 also rolls ice at the first landing.
-    const int Type0 = 1, Type1 = 3, Type3 = 2, IceRoll = 14;
+    // Seeds whose first block is of type 0, 1 or 3; seed 251 rolls ice at the first landing, stone at the second.
+    const int Type0 = 1, Type1 = 3, Type3 = 2, IceRoll = 251;
 
     static void Load(int seed)
     {
@@ -118,6 +118,7 @@ public class JobTests
         Assert.Equal(3, second.ControllMode);
         Assert.Equal("Ice", second.GetComponent<Collider2D>().sharedMaterial.name);
         Assert.Single(Controlled());
+        Assert.Equal(2, Drop().ControllMode);
     }
 
     [Fact]
