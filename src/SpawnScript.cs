@@ -112,11 +112,10 @@ public class SpawnScript : MonoBehaviour
             spawnSavety = 0;
            
 
+            //decides next block
+            nextBlock = Random.Range(0, blocks.Length);
+            amountOfBlocks++;
         }
-
-        //decides next block
-        nextBlock = Random.Range(0, blocks.Length);
-        amountOfBlocks++;
     }
 
 }

@@ -251,8 +251,10 @@ public class JobTests
         Load(Type0);
         var spawner = Find<SpawnScript>("SpawnBlocks");
         Drop();
+        var next = spawner.nextBlock;
         spawner.SpawnRandomBlock();
         Assert.Equal(2, Object.FindObjectsOfType<BlockControll>().Length);
+        Assert.Equal(next, spawner.nextBlock);
         Run(6);
         spawner.SpawnRandomBlock();
         Assert.Equal(3, Object.FindObjectsOfType<BlockControll>().Length);
