@@ -14,7 +14,7 @@ public class HeightChecker : MonoBehaviour
     
     public List<float> heights;
 
-    float TotalHeigt = 6.5f;
+    float heightOffset = 6.5f;
 
     float scanDistance =  0.25f;
     float scanStartPos = -5f;
@@ -49,7 +49,7 @@ public class HeightChecker : MonoBehaviour
     {
         // An offset of 6.5 is added to the highest hit; a hit at y 9.5 reads as 16, the win
         // height.
-        currentHeight= Mathf.Max(heights.ToArray()) + TotalHeigt;
+        currentHeight= Mathf.Max(heights.ToArray()) + heightOffset;
         Debug.Log(currentHeight);
         
         
