@@ -13,7 +13,7 @@ public class DissolveEffect : MonoBehaviour
     MaterialPropertyBlock m_PropertyBlock;
     private Renderer myRenderer;
 
-    private float dissovleAmount;
+    private float dissolveAmount;
     private bool isDissolving;
     private bool donePlaying;
 
@@ -52,7 +52,7 @@ public class DissolveEffect : MonoBehaviour
 
         // Clamp01 lands exactly on 0, so this test ends the fade after about one second of
         // FixedUpdate steps.
-        if(dissovleAmount == 0)
+        if(dissolveAmount == 0)
         {
             donePlaying = true;
         }
@@ -76,16 +76,16 @@ public class DissolveEffect : MonoBehaviour
 
     void DissolveAppear()
     {
-        dissovleAmount = Mathf.Clamp01(dissovleAmount - Time.deltaTime);
+        dissolveAmount = Mathf.Clamp01(dissolveAmount - Time.deltaTime);
 
-        m_PropertyBlock.SetFloat("_DissolveAmount", dissovleAmount);
+        m_PropertyBlock.SetFloat("_DissolveAmount", dissolveAmount);
         myRenderer.SetPropertyBlock(m_PropertyBlock);
     }
 
     void DissolveDisapear()
     {
-        dissovleAmount = Mathf.Clamp01(1f);
-        material.SetFloat("_DissolveAmount", dissovleAmount);
+        dissolveAmount = Mathf.Clamp01(1f);
+        material.SetFloat("_DissolveAmount", dissolveAmount);
     }
 
     void TurnToIce()
