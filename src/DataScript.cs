@@ -47,15 +47,11 @@ public class DataScript : MonoBehaviour
 
 
     //Gets Data of the block atm and saves it in data
-    public void GetBlockData(GameObject CurrentBlock, float frictions)
+    public void GetBlockData(GameObject currentBlock, float blockFriction)
     {
-        float frict = frictions;
-        float mass = CurrentBlock.GetComponent<Rigidbody2D>().mass;
-        Vector3 currentPos = CurrentBlock.transform.position;
-
-        this.mass = mass;
-        this.friction = frict;
-        this.blockPos = currentPos;
+        mass = currentBlock.GetComponent<Rigidbody2D>().mass;
+        friction = blockFriction;
+        blockPos = currentBlock.transform.position;
     }
 
     //gets spawn data
