@@ -30,15 +30,13 @@ public class LineRenderController : MonoBehaviour
         int i = 0;
         if(i == 0)
         {
-            Vector3 pos = new Vector3(positions[i].transform.position.x, positions[i].transform.position.y, positions[i].transform.position.z);
-            lineRender.SetPosition(i, pos);
+            lineRender.SetPosition(i, positions[i].position);
             i++;
 
         }
         if(i == 1)
         {
-            Vector3 pos = new Vector3(positions[i].transform.position.x, positions[i].transform.position.y, positions[i].transform.position.z);
-            lineRender.SetPosition(i, pos);
+            lineRender.SetPosition(i, positions[i].position);
 
         }
         
