@@ -48,7 +48,7 @@ public class JobTests
     [Theory]
     [InlineData(Type0, 0.25f)]
     [InlineData(Type3, 0f)]
-    public void J1_StartSpawnsTheFirstBlockAndShowsTheNext(int seed, float x)
+    public void StartSpawnsTheFirstBlockAndShowsTheNext(int seed, float x)
     {
         Load(seed);
         var spawner = Find<SpawnScript>("SpawnBlocks");
@@ -60,7 +60,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J2_KeysMoveTheBlockAndSSpeedsItsFall()
+    public void KeysMoveTheBlockAndSSpeedsItsFall()
     {
         Load(Type0);
         var block = Controlled().Single().transform;
@@ -81,7 +81,7 @@ public class JobTests
     [InlineData(Type0, 0.25f, 2f)]
     [InlineData(Type1, 0.25f, 1f)]
     [InlineData(Type3, 0f, 1f)]
-    public void J2_QTurnsTheBlockShiftsItAndSwapsTheGuideWidth(int seed, float shift, float width)
+    public void QTurnsTheBlockShiftsItAndSwapsTheGuideWidth(int seed, float shift, float width)
     {
         Load(seed);
         var block = Controlled().Single().transform;
@@ -93,7 +93,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J3_GuideLineFollowsTheBlockAsWideAsIt()
+    public void GuideLineFollowsTheBlockAsWideAsIt()
     {
         Load(Type1);
         Run(1, KeyCode.D);
@@ -105,7 +105,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J4_LandingTurnsTheBlockNormalAndSpawnsTheNextWithItsRoll()
+    public void LandingTurnsTheBlockNormalAndSpawnsTheNextWithItsRoll()
     {
         Load(IceRoll);
         var spawner = Find<SpawnScript>("SpawnBlocks");
@@ -122,7 +122,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J5_ABlockInTheDeadZoneIsDestroyedAndCostsALife()
+    public void ABlockInTheDeadZoneIsDestroyedAndCostsALife()
     {
         Load(Type0);
         var block = Controlled().Single();
@@ -133,7 +133,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J6_HeightIsTheHighestLandedTopAbove6AndAHalfBelow()
+    public void HeightIsTheHighestLandedTopAbove6AndAHalfBelow()
     {
         Load(Type0);
         Assert.Equal(0f, Find<HeightChecker>("HeightDetection").currentHeight);
@@ -143,7 +143,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J7_Height16HeldFor4SecondsWinsWithACountdownAndStopsSpawning()
+    public void Height16HeldFor4SecondsWinsWithACountdownAndStopsSpawning()
     {
         Load(Type0);
         var data = Find<DataScript>("DataManager");
@@ -167,7 +167,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J8_NoLivesLeftRemovesTheBlockAndOpensTheEndScreen()
+    public void NoLivesLeftRemovesTheBlockAndOpensTheEndScreen()
     {
         Load(Type0);
         SteerOff();
@@ -183,7 +183,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J9_TextShowsTheBlockStatsAndHeight()
+    public void TextShowsTheBlockStatsAndHeight()
     {
         Load(Type0);
         Run(1);
@@ -191,7 +191,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J10_ANewBlockDissolvesInAndTakesTheIceFlag()
+    public void ANewBlockDissolvesInAndTakesTheIceFlag()
     {
         Load(Type0);
         var block = Controlled().Single();
@@ -206,7 +206,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J11_StartLoadsTheSceneAnewAndQuitEnds()
+    public void StartLoadsTheSceneAnewAndQuitEnds()
     {
         Load(Type0);
         var block = Controlled().Single();
